@@ -29,12 +29,12 @@ public class Inventory_ExportStockCountFile : System.Web.UI.Page, System.Web.Ses
     private string fileName;
     private int stockType, shopId, staffId, staffRoleId, langId;
 
-    new protected System.Web.Profile.DefaultProfile Profile
+    protected System.Web.Profile.DefaultProfile Profile
     {
         get { return (System.Web.Profile.DefaultProfile)Context.Profile; }
     }
 
-    new protected HttpApplication ApplicationInstance
+    protected HttpApplication ApplicationInstance
     {
         get { return Context.ApplicationInstance; }
     }
