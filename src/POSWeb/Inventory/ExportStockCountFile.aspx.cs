@@ -21,8 +21,8 @@ public class Inventory_ExportStockCountFile : System.Web.UI.Page, System.Web.Ses
     public const int MONTHLY_STOCK = 3;
 
     protected HtmlForm form1;
-    private POSMySQL.POSControl.CDBUtil dbUtil;
-    private MySql.Data.MySqlClient.MySqlConnection conn;
+    private CDBUtil dbUtil;
+    private MySqlConnection conn;
     private POSInventoryPOROModule.POSInventoryPOROModule posInv;
     private DataTable dtColumn, dtStock;
     private StringBuilder builder;
@@ -47,7 +47,7 @@ public class Inventory_ExportStockCountFile : System.Web.UI.Page, System.Web.Ses
         langId = int.Parse(Request.Params.Get("LangID") == null ? "1" : Request.Params.Get("LangID"));
         stockType = Convert.ToInt32(Request.Params.Get("StockType") == null ? "1" : Request.Params.Get("StockType"));
 
-        dbUtil = new POSMySQL.POSControl.CDBUtil();
+        dbUtil = new CDBUtil();
         conn = dbUtil.EstablishConnection();
         posInv = new POSInventoryPOROModule.POSInventoryPOROModule(dbUtil, conn, staffId, shopId, langId);
 
