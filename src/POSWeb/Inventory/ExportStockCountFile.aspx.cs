@@ -125,23 +125,18 @@ public class Inventory_ExportStockCountFile : System.Web.UI.Page, System.Web.Ses
     private DateTime getToDate()
     {
         DateTime dateNow = DateTime.Now;
-        DateTime to = new DateTime(dateNow.Year, DateTime.Now.Month,
-                                    DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month));
-        return to;
+        return new DateTime(dateNow.Year, dateNow.Month, DateTime.DaysInMonth(dateNow.Year, dateNow.Month));
     }
 
     private DateTime getFromDate()
     {
         DateTime dateNow = DateTime.Now;
-
-        DateTime from = new DateTime(dateNow.Year, DateTime.Now.Month, 1);
-        return from;
+        return new DateTime(dateNow.Year, dateNow.Month, 1);
     }
 
     private DateTime getOperationDate()
     {
-        DateTime currentOperDate = posInv.Inventory_GetCurrentOperationDate(dbUtil, conn, shopId);
-        return currentOperDate;
+        return posInv.Inventory_GetCurrentOperationDate(dbUtil, conn, shopId);
     }
 
     
